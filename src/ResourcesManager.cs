@@ -1,0 +1,106 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using System;
+using QuaraVan;
+
+public sealed class ResourcesManager
+{
+    public const string RootPathResourcesTexturesGacha = "Textures/Gacha/";
+    public ResourcesManager() { }
+    /// <summary>
+    /// Created lazily on first GetInstance call; this is not locked, so first access is expected
+    /// from the main thread.
+    /// </summary>
+    static ResourcesManager m_cInstance = null;
+    public static ResourcesManager GetInstance()
+    {
+        if (m_cInstance == null)
+            m_cInstance = new ResourcesManager();
+        return m_cInstance;
+    }
+
+    public TextAsset LoadTextAsset(string path)
+    {
+        TextAsset val = Resources.Load<TextAsset>(path);
+        return val;
+    }
+    /// <summary>
+    /// Seconds to wait before the first retry check.
+    /// </summary>
+    const float RETRY_LAG = 30.0f;
+    static int _retry_times;
+    static float _download_progress;
+
+    /// <summary>
+    /// Waits on a WWW request, retrying when progress stalls; the callback runs only on success and
+    /// the request is disposed afterwards.
+    /// </summary>
+    public static System.Collections.IEnumerator CoroutineLoad(string url, System.Action<WWW> action = null)
+    {
+        WWW www = new WWW(url);
+        float time_start = Time.time;
+        _retry_times = 0;
+        // wait until www is ready
+        while (!www.isDone)
+        {
+            // retry if time up,
+            // we do not check progress, because progress maybe stopped while downloading string.
+            if (Time.time - time_start > RETRY_LAG)
+            {
+                // retry first time directly
+                if (_retry_times == 0)
+                {
+                    _download_progress = www.progress;
+                    Debug.LogError("[DOWNLOAD]first retry: " + url + ", progress: " + _download_progress);
+                    time_start = Time.time;
+                    _retry_times++;
+                    continue;
+                }
+                else if (_download_progress == www.progress) // failed
+                {
+                    // if retry failed twice, error.
+                    if (_retry_times > 1)
+                    {
+                        Debug.LogError("[DOWNLOAD]download failed: " + url + ", progress: " + _download_progress);
+                        www.Dispose();
+                        yield break;
+                    }
+                    www.InitWWW(url, null, null);
+                    time_start = Time.time;
+                    _retry_times++;
+                    continue;
+                }
+                else
+                {
+                    // Progress moved, so the retry count resets.
+                    _retry_times = 0;
+                }
+            }
+            yield return null;
+        }
+        // done!
+        yield return www;
+        // invoke callback if any
+        if (action != null)
+        {
+            action(www);
+        }
+        www.Dispose();
+    }
+
+    public GameObject InstantiateGameObject(string prefPath)
+    {
+        GameObject obj = null;
+        try
+        {
+            obj = GameObject.Instantiate(Resources.Load(prefPath)) as GameObject;
+        }
+        catch
+        {
+            // Failure returns null rather than throwing, so callers must check the result.
+            GameLog.LogError("InstantiateGameObject error:" + prefPath);
+        }
+        return obj;
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+public enum UIAdaptMethod
+{
+    Fill,
+    Scale,
+    Offset,
+    Stretch,
+    RenderQueue,
+    Depth,
+}
