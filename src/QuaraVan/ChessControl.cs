@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using DateModelControl;
+using static QuaraVan.DateModelControl;
 namespace QuaraVan
 {
     /// <summary>

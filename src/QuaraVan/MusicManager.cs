@@ -33,7 +33,7 @@ namespace QuaraVan
         public void Initialize()
         {
             //初始化
-            m_cAudioListener = FindObjectOfType(typeof(AudioListener)) as AudioListener;
+            m_cAudioListener = UnityEngine.Object.FindObjectOfType(typeof(AudioListener)) as AudioListener;
             // The listener is looked up first and only added to the UI camera when none exists; if
             // neither is found it stays null and the next step throws.
             if (m_cAudioListener == null && GameRoot.Instance.m_UICamera != null)
