@@ -188,8 +188,9 @@ namespace QuaraVan
             }
         }
         /// <summary>
-        /// With IsPAWN set, the enemy squares diagonally ahead are marked as captures. A pawn stops
-        /// before an enemy straight ahead, so the return comes before that square is marked.
+        /// With IsPAWN set, the enemy squares diagonally ahead are marked as captures, also when a piece
+        /// of either side stands straight ahead. A pawn stops before any piece straight ahead, so the
+        /// return comes before that square is marked.
         /// </summary>
         void SetPos_y(int step, int _x, int _y, bool IsPAWN = false)
         {
@@ -197,7 +198,7 @@ namespace QuaraVan
             {
                 int x = _x;
                 int y = _y + i;
-                if (CanMove(x, y))
+                if (CanMove(x, y) || (IsPAWN && y < 8))
                 {
                     if (IsPAWN)
                     {
@@ -212,7 +213,7 @@ namespace QuaraVan
                             int x1=x-1;
                             SetPosPic(x1, y);
                         }
-                        if (GameManager.ChessDataControl.mLastMapFirst[x, y].type == TypePlay.Other)
+                        if (GameManager.ChessDataControl.mLastMapFirst[x, y].type != TypePlay.None)
                         {
                             return;
                         }
