@@ -235,9 +235,10 @@ public class UIAdapter : MonoBehaviour
 				for (int i = 0, cntHalf = Elements.Count / 2; i < cntHalf; i++)
 				{
 					// Places the pairs symmetrically around x = 0 at the first element's y and z.
-					// Four elements land at -1.5, -0.5, +0.5 and +1.5 steps.
-					Elements[i].localPosition = zeroPos - (float)((cntHalf - i - 1) * 2 + (isOdd ? 0 : 1)) * offset / 2f * ratio;
-					Elements[Elements.Count - i - 1].localPosition = zeroPos + (float)((cntHalf - i - 1) * 2 + (isOdd ? 0 : 1)) * offset / 2f * ratio;
+					// Four elements land at -1.5, -0.5, +0.5 and +1.5 steps; of three, the outer two
+					// land at -1 and +1 steps and the middle one stays where it is.
+					Elements[i].localPosition = zeroPos - (float)((cntHalf - i - 1) * 2 + (isOdd ? 2 : 1)) * offset / 2f * ratio;
+					Elements[Elements.Count - i - 1].localPosition = zeroPos + (float)((cntHalf - i - 1) * 2 + (isOdd ? 2 : 1)) * offset / 2f * ratio;
 				}
 				break;
 

@@ -22,6 +22,7 @@ static class TestGame
     public static void Reset(string progress = "")
     {
         EngineLoop.Reset();
+        Screen.SetResolution(720, 1280, false);
         if (progress != null)
         {
             File.Delete(Application.persistentDataPath + "/PlayerPrefs.json");

@@ -1,0 +1,105 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using QuaraVan;
+using UnityEngine;
+using Xunit;
+
+// ResourcesManager's downloads, run as the game runs them: a coroutine on a UICoroutine.
+public class DownloadTests
+{
+    // A server on this machine that answers every request with the handler, counting the requests.
+    sealed class Server : IDisposable
+    {
+        readonly HttpListener mListener = new HttpListener();
+        public int Requests;
+        public readonly string Url;
+
+        public Server(Action<HttpListenerResponse> answer)
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            Url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+            probe.Stop();
+            mListener.Prefixes.Add(Url);
+            mListener.Start();
+            new Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        HttpListenerResponse response = mListener.GetContext().Response;
+                        Interlocked.Increment(ref Requests);
+                        answer(response);
+                    }
+                }
+                catch (Exception)
+                {
+                }
+            }) { IsBackground = true }.Start();
+        }
+
+        public void Dispose()
+        {
+            mListener.Abort();
+        }
+    }
+
+    // Runs the download for up to the given game time, a frame at a time, giving the network a moment
+    // between frames; returns the bytes the callback got, or null if it was not called.
+    static byte[] Load(string url, float seconds, float frameTime)
+    {
+        byte[] got = null;
+        bool done = false;
+        GameObject loader = new GameObject("Loader");
+        loader.AddComponent<UICoroutine>().Begin(Finish(ResourcesManager.CoroutineLoad(url, www => got = www.bytes), () => done = true));
+        for (float t = 0f; t < seconds && !done; t += frameTime)
+        {
+            Thread.Sleep(5);
+            EngineLoop.RunFrame(frameTime);
+        }
+        return got;
+    }
+
+    static System.Collections.IEnumerator Finish(System.Collections.IEnumerator routine, Action done)
+    {
+        yield return routine;
+        done();
+    }
+
+    [Fact]
+    public void AFileAndALocalHttpUrlHandTheirBytesToTheCallback()
+    {
+        TestGame.Reset();
+        Assert.Equal(40, Load(Global.LOCAL_RES_URL + "Config/ArenaBaseTable.bytes", 1f, 0.05f).Length);
+        using (Server server = new Server(r => { byte[] body = Encoding.UTF8.GetBytes("hello"); r.OutputStream.Write(body, 0, body.Length); r.Close(); }))
+            Assert.Equal("hello", Encoding.UTF8.GetString(Load(server.Url + "table.bytes", 5f, 0.05f)));
+    }
+
+    [Fact]
+    public void AStalledDownloadIsRetriedAndFailsAfterTwoRetriesOfGameTime()
+    {
+        TestGame.Reset();
+        using (Server server = new Server(r => { r.ContentLength64 = 1000; r.OutputStream.Write(new byte[100], 0, 100); r.OutputStream.Flush(); }))
+        {
+            Assert.Null(Load(server.Url + "stalled.bytes", 120f, 1f));
+            Assert.Equal(2, server.Requests);
+        }
+        string log = TestGame.Log.ToString();
+        Assert.Contains("[DOWNLOAD]first retry: ", log);
+        Assert.Contains("[DOWNLOAD]download failed: ", log);
+        Assert.Contains("progress: 0.1", log);
+    }
+
+    [Fact]
+    public void AMissingPrefabGivesNullAndATextAssetLoadsFromResources()
+    {
+        TestGame.Reset();
+        Assert.Null(ResourcesManager.GetInstance().InstantiateGameObject("Windows/Missing"));
+        Assert.Contains("InstantiateGameObject error:Windows/Missing", TestGame.Log.ToString());
+        Assert.Equal(40, ResourcesManager.GetInstance().LoadTextAsset("Cache/Config/ArenaBaseTable").bytes.Length);
+    }
+}
