@@ -32,7 +32,6 @@ namespace UnityEngine
         OSXPlayer,
         WindowsPlayer,
         LinuxPlayer,
-        Android,
     }
 
     public static class Application

@@ -67,6 +67,5 @@ namespace UnityEngine
         public Transform FindChild(string path) { return Find(path); }
         public Transform GetChild(int index) { return mChildren[index]; }
         public int GetChildCount() { return mChildren.Count; }
-        public int childCount { get { return mChildren.Count; } }
     }
 }
