@@ -16,8 +16,8 @@ public class MenuTests
         Assert.Equal(Enumerable.Range(1000, 36).Select(id => id.ToString()), Enumerable.Range(0, grid.GetChildCount()).Select(i => grid.GetChild(i).name));
         Assert.Equal("[b][ffffff]第1关 初出茅庐[-][-]", TestGame.Label(Grid + "/1000/Title"));
         Assert.Equal("[b][FF4545]第10关 趁火打劫[-][-]", TestGame.Label(Grid + "/1009/Title"));
-        Assert.Equal("jinpai", TestGame.Find(Grid + "/1000/State").GetComponent<UITexture>().mainTexture.name);
-        Assert.Equal("Silver", TestGame.Find(Grid + "/1001/State").GetComponent<UITexture>().mainTexture.name);
+        Assert.Equal("jinpai", TestGame.Texture(Grid + "/1000/State"));
+        Assert.Equal("Silver", TestGame.Texture(Grid + "/1001/State"));
         Assert.NotNull(TestGame.Find(Grid + "/1008/Light"));
         Assert.Equal("[b][ffffff]第9关 以逸待劳[-][-]", TestGame.Label(Grid + "/1008/Title"));
         Assert.Equal(530f, grid.localPosition.y);
@@ -67,7 +67,7 @@ public class MenuTests
 
         TestGame.Reset(null);
         Host.Start();
-        Assert.Equal("jinpai", TestGame.Find(Grid + "/1000/State").GetComponent<UITexture>().mainTexture.name);
+        Assert.Equal("jinpai", TestGame.Texture(Grid + "/1000/State"));
         Assert.NotNull(TestGame.Find(Grid + "/1001/Light"));
     }
 

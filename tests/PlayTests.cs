@@ -69,8 +69,8 @@ public class PlayTests
         Assert.Equal("10000|", PlayerPrefs.GetString("Mission"));
         Assert.NotNull(TestGame.Find(Win + "/WinEff"));
         Host.Wait(1.5f);
-        Assert.Equal("win", TestGame.Find(Result + "/PlayMapObj/PlayMap/Texture").GetComponent<UITexture>().mainTexture.name);
-        Assert.Equal("jinpai", TestGame.Find(Result + "/PlayMapObj/PlayMap/State").GetComponent<UITexture>().mainTexture.name);
+        Assert.Equal("win", TestGame.Texture(Result + "/PlayMapObj/PlayMap/Texture"));
+        Assert.Equal("jinpai", TestGame.Texture(Result + "/PlayMapObj/PlayMap/State"));
         Assert.NotNull(TestGame.Find(Result + "/PlayMapObj/PlayMap/jinpai_ya"));
         Assert.Contains("[audio] mus_07 plays once", TestGame.Log.ToString());
     }
@@ -82,7 +82,7 @@ public class PlayTests
         TestGame.Click("1000");
         TestGame.Move(4, 1, 4, 2);
         Assert.Equal("OtherKnight", TestGame.Piece(3, 6));
-        Assert.Equal("lost", TestGame.Find(Result + "/PlayMapObj/PlayMap/Texture").GetComponent<UITexture>().mainTexture.name);
+        Assert.Equal("lost", TestGame.Texture(Result + "/PlayMapObj/PlayMap/Texture"));
         Assert.Equal("挑战失败", TestGame.Label(Result + "/Title"));
         Assert.Null(TestGame.Find(Result + "/BtnNextLeve/Texture"));
         Assert.Equal("", PlayerPrefs.GetString("Mission"));
@@ -105,7 +105,7 @@ public class PlayTests
         TestGame.Move(7, 6, 7, 7);
         Host.Wait(1.5f);
         Assert.Equal("10000|10011|", PlayerPrefs.GetString("Mission"));
-        Assert.Equal("Silver", TestGame.Find(Result + "/PlayMapObj/PlayMap/State").GetComponent<UITexture>().mainTexture.name);
+        Assert.Equal("Silver", TestGame.Texture(Result + "/PlayMapObj/PlayMap/State"));
         Assert.NotNull(TestGame.Find(Result + "/PlayMapObj/PlayMap/yinpai_ya"));
     }
 

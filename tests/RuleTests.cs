@@ -91,14 +91,14 @@ public class RuleTests
         TestGame.Move(5, 5, 5, 6);
         Assert.Equal("OtherPawn", TestGame.Piece(2, 0));
         Assert.Equal("MyPawn", TestGame.Piece(5, 6));
-        Assert.Equal("lost", TestGame.Find(Result + "/PlayMapObj/PlayMap/Texture").GetComponent<UITexture>().mainTexture.name);
+        Assert.Equal("lost", TestGame.Texture(Result + "/PlayMapObj/PlayMap/Texture"));
 
         TestGame.Start();
         TestGame.Open(1004, "P2,6", "r3,7");
         TestGame.Move(2, 6, 3, 7);
         Host.Wait(1f);
         Assert.Equal("10040|", PlayerPrefs.GetString("Mission"));
-        Assert.Equal("win", TestGame.Find(Result + "/PlayMapObj/PlayMap/Texture").GetComponent<UITexture>().mainTexture.name);
+        Assert.Equal("win", TestGame.Texture(Result + "/PlayMapObj/PlayMap/Texture"));
     }
 
     [Fact]

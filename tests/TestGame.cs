@@ -55,6 +55,11 @@ static class TestGame
         return Find(path).GetComponent<UILabel>().text;
     }
 
+    public static string Texture(string path)
+    {
+        return Find(path).GetComponent<UITexture>().mainTexture.name;
+    }
+
     // The board's cell for square (x, y), as the player clicks it.
     public static string Cell(int x, int y)
     {
