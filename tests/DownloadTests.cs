@@ -1,6 +1,7 @@
 using System;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using QuaraVan;
@@ -48,17 +49,22 @@ public class DownloadTests
         }
     }
 
-    // Runs the download for up to the given game time, a frame at a time, giving the network a moment
-    // between frames; returns the bytes the callback got, or null if it was not called.
+    // Runs the download for up to the given game time, a frame at a time; before each frame it waits
+    // (up to ten seconds of real time) until the request in flight is done or has stalled part way, as
+    // the servers here answer, so the game sees the same progress however busy the machine is. Returns
+    // the bytes the callback got, or null if it was not called.
     static byte[] Load(string url, float seconds, float frameTime)
     {
         byte[] got = null;
         bool done = false;
+        System.Collections.IEnumerator load = ResourcesManager.CoroutineLoad(url, www => got = www.bytes);
+        FieldInfo request = Array.Find(load.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic), f => f.FieldType == typeof(WWW));
         GameObject loader = new GameObject("Loader");
-        loader.AddComponent<UICoroutine>().Begin(Finish(ResourcesManager.CoroutineLoad(url, www => got = www.bytes), () => done = true));
+        loader.AddComponent<UICoroutine>().Begin(Finish(load, () => done = true));
         for (float t = 0f; t < seconds && !done; t += frameTime)
         {
-            Thread.Sleep(5);
+            WWW www = (WWW)request.GetValue(load);
+            Assert.True(SpinWait.SpinUntil(() => www.isDone || www.progress > 0f && www.progress < 1f, 10000), "no answer from the server");
             EngineLoop.RunFrame(frameTime);
         }
         return got;
