@@ -58,12 +58,13 @@ public class DownloadTests
         byte[] got = null;
         bool done = false;
         System.Collections.IEnumerator load = ResourcesManager.CoroutineLoad(url, www => got = www.bytes);
-        FieldInfo request = Array.Find(load.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic), f => f.FieldType == typeof(WWW));
         GameObject loader = new GameObject("Loader");
         loader.AddComponent<UICoroutine>().Begin(Finish(load, () => done = true));
+        // Begin has run the coroutine's first step, which made its WWW; a retry reuses that object.
+        FieldInfo request = Array.Find(load.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic), f => f.FieldType == typeof(WWW));
+        WWW www = (WWW)request.GetValue(load);
         for (float t = 0f; t < seconds && !done; t += frameTime)
         {
-            WWW www = (WWW)request.GetValue(load);
             Assert.True(SpinWait.SpinUntil(() => www.isDone || www.progress > 0f && www.progress < 1f, 10000), "no answer from the server");
             EngineLoop.RunFrame(frameTime);
         }
