@@ -71,6 +71,15 @@ public class RuleTests
     }
 
     [Fact]
+    public void APawnsLongerReachMarksCapturesOnTheFirstRowAheadOnly()
+    {
+        TestGame.Start();
+        TestGame.Open(1000, "P1,1", "n2,3");
+        GameManager.ChessPieseControl.ColCodePos(2, 1, 1);
+        Assert.Equal(Squares("1,2 1,3"), TestGame.Marks());
+    }
+
+    [Fact]
     public void TheFirstOpponentPieceThatReachesOneOfYoursTakesItAndBlockedLinesHoldItBack()
     {
         TestGame.Start();

@@ -188,9 +188,9 @@ namespace QuaraVan
             }
         }
         /// <summary>
-        /// With IsPAWN set, the enemy squares diagonally ahead are marked as captures, also when a piece
-        /// of either side stands straight ahead. A pawn stops before any piece straight ahead, so the
-        /// return comes before that square is marked.
+        /// With IsPAWN set, the enemy squares diagonally ahead of the first step are marked as captures,
+        /// also when a piece of either side stands straight ahead. A pawn stops before any piece straight
+        /// ahead, so the return comes before that square is marked.
         /// </summary>
         void SetPos_y(int step, int _x, int _y, bool IsPAWN = false)
         {
@@ -203,12 +203,12 @@ namespace QuaraVan
                     if (IsPAWN)
                     {
                         // The bounds check is made here because the diagonal square skips CanMove.
-                        if (x + 1 < 8 && GameManager.ChessDataControl.mLastMapFirst[x + 1, y].type == TypePlay.Other)
+                        if (i == 1 && x + 1 < 8 && GameManager.ChessDataControl.mLastMapFirst[x + 1, y].type == TypePlay.Other)
                         {
                             int x0 = x+1;
                             SetPosPic(x0, y);
                         }
-                        if (x - 1 >= 0 && GameManager.ChessDataControl.mLastMapFirst[x - 1, y].type == TypePlay.Other)
+                        if (i == 1 && x - 1 >= 0 && GameManager.ChessDataControl.mLastMapFirst[x - 1, y].type == TypePlay.Other)
                         {
                             int x1=x-1;
                             SetPosPic(x1, y);
