@@ -91,7 +91,7 @@ public class SceneTests
     }
 
     [Fact]
-    public void TheWindowShortcutsReachTheRegisteredWindows()
+    public void TheWindowShortcutsReachTheRegisteredWindowsAndAWindowIsMadeOnce()
     {
         TestGame.Start();
         Assert.IsType<MainWin>(GUI_ID.GUI_ID_MAIN.Window<MainWin>());
@@ -104,10 +104,15 @@ public class SceneTests
         Assert.Null(TestGame.Find("MainWin(Clone)"));
         GUI_ID.GUI_ID_MAIN.Refresh();
         GUI_ID.GUI_ID_MAIN.Resume();
+        GUI_ID.GUI_ID_MAIN.Show();
         Host.Wait(0.5f);
         Assert.NotNull(TestGame.Find("MainWin(Clone)/ScrollViewSlots/Grid/1000"));
+        Assert.DoesNotContain("Exception", TestGame.Log.ToString());
+        GUI_ID.GUI_ID_MAIN.Resume();
+        GameManager.GUIManager[GUI_ID.GUI_ID_MAIN].Hide();
         GUI_ID.GUI_ID_MAIN.Resume();
         Host.Wait(0.5f);
+        Assert.True(Shown(GUI_ID.GUI_ID_MAIN));
         Transform root = GameObject.Find("GUIRoot").transform;
         int windows = 0;
         for (int i = 0; i < root.GetChildCount(); i++)

@@ -99,7 +99,8 @@ namespace QuaraVan
 		
 		public virtual void Show()
 		{
-			if (this._isShow)
+			// A screen whose prefab is still loading is shown once the load finishes.
+			if (this._isShow || this.mLoading)
 			{
 				return;
 			}
@@ -111,6 +112,11 @@ namespace QuaraVan
 				{
 					this.OnShow();
 				}
+			}
+			else if (this.mGUIObject != null)
+			{
+				// A hidden screen that was already created is shown again, not loaded a second time.
+				this.OnShow();
 			}
 			else
 			{
@@ -209,6 +215,7 @@ namespace QuaraVan
 		
 		protected void Co_Inst(string path)
 		{
+			this.mLoading = true;
 			GameRoot.StartCoroutine(this._Instantiate());
 		}
 		
@@ -228,6 +235,7 @@ namespace QuaraVan
 			}
 			yield return null;
 			this.mGUIObject.SetActive(true);
+			this.mLoading = false;
 			this.CreateGUI();
 			this.OnCreate();
 			this.OnShow();
@@ -348,6 +356,8 @@ namespace QuaraVan
 		protected bool _isShow;
 		
 		protected bool mDestroyed;
+		
+		protected bool mLoading;
 		
 		protected bool mPlayBGM;
 		
