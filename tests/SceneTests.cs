@@ -47,7 +47,7 @@ public class SceneTests
     }
 
     [Fact]
-    public void NoneRemembersTheLastSceneAndReturnGoesBackWithoutAStack()
+    public void NoneRemembersTheLastSceneAndReturnGoesBackWithoutAStackButNotDuringAChange()
     {
         TestGame.Start();
         GameManager.ChessDataControl.InitData(TableManager.Act1Table.Find(1000));
@@ -57,6 +57,14 @@ public class SceneTests
         Host.Wait(0.5f);
         Assert.Equal(SCENE_ID.SCENE_MAIN_HOME, Scenes.CurSceneID);
         Assert.True(Shown(GUI_ID.GUI_ID_MAIN) && !Shown(GUI_ID.GUI_ID_PLAYINFOWIN));
+
+        // Going back is refused while another change is still under way.
+        Change(SCENE_ID.SCENE_BATTLE_GROUND, SCENE_STYLE.NONE);
+        Scenes.ChangeScene(SCENE_ID.SCENE_CLEARN, SCENE_STYLE.SUB);
+        Assert.False(Scenes.ReturnLastScene());
+        Host.Wait(0.5f);
+        Assert.Equal(SCENE_ID.SCENE_CLEARN, Scenes.CurSceneID);
+        Assert.True(Shown(GUI_ID.GUI_ID_PLAYINFOWIN) && Shown(GUI_ID.GUI_ID_CLEARN) && !Shown(GUI_ID.GUI_ID_MAIN));
     }
 
     [Fact]

@@ -211,11 +211,13 @@ namespace QuaraVan
         }
 
         /// <summary>
-        /// Returns false when there is nowhere to go back to; the stack takes priority over the
-        /// last scene.
+        /// Returns false when there is nowhere to go back to, or while another scene change is
+        /// loading or tearing down; the stack takes priority over the last scene.
         /// </summary>
         public bool ReturnLastScene()
         {
+            if (mSceneState == SCENE_STATE.LOADING || mSceneState == SCENE_STATE.DESTROYING)
+                return false;
             SCENE_ID scene_id = (mSceneStack.Count == 0) ? mLastSceneID : mSceneStack.Peek();
             if (scene_id == SCENE_ID.SCENE_NONE)
                 return false;
