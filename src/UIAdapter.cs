@@ -175,14 +175,14 @@ public class UIAdapter : MonoBehaviour
 				}
 				else if (GetComponent<Camera>() != null)
 				{
-					// Adds half the growth. For example, size 5 at ratio 0.8 gives 5 + (6.25 - 5)
-					// / 2 = 5.625.
+					// Adds half the growth to the size recorded in Awake, so repeated adapts do not
+					// compound. For example, size 5 at ratio 0.8 gives 5 + (6.25 - 5) / 2 = 5.625.
 					if (GetComponent<Camera>().orthographic)
 						GetComponent<Camera>().orthographicSize =
-							GetComponent<Camera>().orthographicSize + (mInitialScale.x / ratio - mInitialScale.x) / 2f;
+							mInitialScale.x + (mInitialScale.x / ratio - mInitialScale.x) / 2f;
 					else
 						GetComponent<Camera>().fieldOfView =
-							GetComponent<Camera>().fieldOfView + (mInitialScale.x / ratio - mInitialScale.x) / 2f;
+							mInitialScale.x + (mInitialScale.x / ratio - mInitialScale.x) / 2f;
 						
 				}
 				else

@@ -66,7 +66,7 @@ public class LayoutTests
     }
 
     [Fact]
-    public void ScaleSizesAWidgetToTheScreenAndWidensACameraByHalfItsGrowth()
+    public void ScaleSizesAWidgetToTheScreenAndWidensACameraByHalfItsGrowthHoweverOftenItAdapts()
     {
         GameObject anchor = Anchor(1080, 2400);
         UIAdapter widget = Adapt(anchor, UIAdaptMethod.Scale, a => { a.GetComponent<UIWidget>().width = 100; a.GetComponent<UIWidget>().height = 200; }, typeof(UIWidget));
@@ -75,6 +75,11 @@ public class LayoutTests
 
         Assert.Equal(1200, widget.GetComponent<UIWidget>().width);
         Assert.Equal(2400, widget.GetComponent<UIWidget>().height);
+        Assert.Equal(5.625f, ortho.GetComponent<Camera>().orthographicSize, 3);
+        Assert.Equal(67.5f, perspective.GetComponent<Camera>().fieldOfView, 3);
+
+        ortho.AdaptNow = perspective.AdaptNow = true;
+        Host.Wait(Host.FrameTime);
         Assert.Equal(5.625f, ortho.GetComponent<Camera>().orthographicSize, 3);
         Assert.Equal(67.5f, perspective.GetComponent<Camera>().fieldOfView, 3);
     }
