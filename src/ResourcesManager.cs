@@ -29,8 +29,6 @@ public sealed class ResourcesManager
     /// Seconds to wait before the first retry check.
     /// </summary>
     const float RETRY_LAG = 30.0f;
-    static int _retry_times;
-    static float _download_progress;
 
     /// <summary>
     /// Waits on a WWW request, retrying when progress stalls; the callback runs only on success and
@@ -40,7 +38,9 @@ public sealed class ResourcesManager
     {
         WWW www = new WWW(url);
         float time_start = Time.time;
-        _retry_times = 0;
+        // Each download keeps its own retry state.
+        int _retry_times = 0;
+        float _download_progress = 0f;
         // wait until www is ready
         while (!www.isDone)
         {
@@ -81,8 +81,8 @@ public sealed class ResourcesManager
         }
         // done!
         yield return www;
-        // invoke callback if any
-        if (action != null)
+        // invoke callback if any, on success only
+        if (action != null && string.IsNullOrEmpty(www.error))
         {
             action(www);
         }

@@ -78,10 +78,11 @@ public class DownloadTests
     }
 
     [Fact]
-    public void AFileAndALocalHttpUrlHandTheirBytesToTheCallback()
+    public void AFileAndALocalHttpUrlHandTheirBytesToTheCallbackAndAMissingFileDoesNot()
     {
         TestGame.Reset();
         Assert.Equal(40, Load(Global.LOCAL_RES_URL + "Config/ArenaBaseTable.bytes", 1f, 0.05f).Length);
+        Assert.Null(Load(Global.LOCAL_RES_URL + "Config/Missing.bytes", 1f, 0.05f));
         using (Server server = new Server(r => { byte[] body = Encoding.UTF8.GetBytes("hello"); r.OutputStream.Write(body, 0, body.Length); r.Close(); }))
             Assert.Equal("hello", Encoding.UTF8.GetString(Load(server.Url + "table.bytes", 5f, 0.05f)));
     }
