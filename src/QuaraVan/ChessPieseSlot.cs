@@ -339,9 +339,9 @@ namespace QuaraVan
             copyObj.transform.localPosition = this.gameObject.transform.localPosition;
             copyObj.transform.localScale = Vector3.one;
             iTween.MoveTo(copyObj, iTween.Hash("position", slotTag.transform.position, "time", GameManager.ChessControl.MoveChessTime + 0.25f - 0.05f, "easetype", iTween.EaseType.easeOutBack));
-            // Destroyed at MoveChessTime + 0.05 s, which is 0.2 s before the 0.2 s shorter tween
-            // would end.
-            Destroy(copyObj, GameManager.ChessControl.MoveChessTime + 0.05f);
+            // Destroyed 0.05 s after the target redraws, so the copy is gone only after the piece
+            // shows in its new cell.
+            Destroy(copyObj, GameManager.ChessControl.MoveChessTime + 0.25f + 0.05f);
             return true;
         }
         IEnumerator WaitTime(ChessPieseSlot tag,float time)
