@@ -70,10 +70,8 @@ namespace QuaraVan
                         GameRoot.StartCoroutine(SetAudio(path, m_cAudioSource, Type));
                     }
                     break;
-                // Effects are gated by EnableBGM rather than EnableSoundEffect, so turning
-                // background music off also silences effects played here.
                 case eAudioType.AudioSourceEffict:
-                    if (EnableBGM)
+                    if (EnableSoundEffect)
                     {
                         // Effects are routed to the background source, and SetAudio then plays
                         // them with PlayClipAtPoint, leaving the background clip untouched.

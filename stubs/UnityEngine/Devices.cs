@@ -88,9 +88,11 @@ namespace UnityEngine
             Write(clip, "plays once", 1f);
         }
 
+        // Nothing is heard without an enabled AudioListener in the scene.
         static void Write(AudioClip clip, string how, float volume)
         {
-            Debug.Log("[audio] " + clip.name + " " + how + (volume > 0f ? "" : " (muted)"));
+            AudioListener listener = (AudioListener)Object.FindObjectOfType(typeof(AudioListener));
+            Debug.Log("[audio] " + clip.name + " " + how + (volume > 0f && listener != null && listener.enabled ? "" : " (muted)"));
         }
     }
 }
