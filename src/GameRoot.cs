@@ -23,7 +23,7 @@ public class GameRoot : MonoBehaviour
         InitGui();
 
         // Desktop players get a fixed 450x800 portrait window.
-        if (UnityEngine.Application.platform == UnityEngine.RuntimePlatform.WindowsPlayer || UnityEngine.Application.platform == UnityEngine.RuntimePlatform.OSXPlayer)
+        if (Application.platform == RuntimePlatform.WindowsPlayer || Application.platform == RuntimePlatform.OSXPlayer)
         {
             Screen.SetResolution(450, 800, false);
         }

@@ -47,7 +47,7 @@ public class HelperTests
     // A window that shows what it has registered.
     sealed class ProbeWin : GUIBase
     {
-        public Dictionary<string, EventListenerDelegate> Listeners { get { return mEventListnerDeletgates; } }
+        public Dictionary<string, EventListenerDelegate> Listeners { get { return mEventListenerDelegates; } }
     }
 
     [Fact]

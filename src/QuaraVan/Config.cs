@@ -11,7 +11,7 @@ namespace QuaraVan
 				if (Config.mSceneConfig == null)
 				{
 					// Loaded from Resources on first access, then cached for every later call.
-					Config.mSceneConfig = (UnityEngine.Resources.Load("Config/SceneConfig") as SceneConfig);
+					Config.mSceneConfig = Resources.Load("Config/SceneConfig") as SceneConfig;
 					Config.mSceneConfig.Ready = true;
 					return Config.mSceneConfig;
 				}

@@ -163,7 +163,7 @@ namespace QuaraVan
 		{
 			// Registering the same code again replaces the earlier listener. Initialize must run
 			// first, since it creates the dictionary.
-			this.mEventListnerDeletgates[opCode] = new EventListenerDelegate(listener.Invoke);
+			this.mEventListenerDelegates[opCode] = listener;
 		}
 		
 		public virtual void InitEvent()
@@ -186,7 +186,7 @@ namespace QuaraVan
 		
 		public virtual void Initialize()
 		{
-			this.mEventListnerDeletgates = new Dictionary<string, EventListenerDelegate>();
+			this.mEventListenerDelegates = new Dictionary<string, EventListenerDelegate>();
 		}
 		
 		protected virtual bool CreateGUI()
@@ -223,7 +223,7 @@ namespace QuaraVan
 		{
 			ResourceRequest request = Resources.LoadAsync<GameObject>(this._path);
 			yield return request;
-			this.mGUIObject = (UnityEngine.Object.Instantiate(request.asset) as GameObject);
+			this.mGUIObject = UnityEngine.Object.Instantiate(request.asset) as GameObject;
 			this._transform = this.mGUIObject.transform;
 			// Kept inactive while it is reparented, with a frame between steps, then activated
 			// before CreateGUI and the show hooks run.
@@ -239,7 +239,6 @@ namespace QuaraVan
 			this.CreateGUI();
 			this.OnCreate();
 			this.OnShow();
-			yield break;
 		}
 		
 		protected virtual void OnCreate()
@@ -293,7 +292,6 @@ namespace QuaraVan
 			// WaitForSeconds counts scaled time, so the delay stretches when timeScale is below 1.
 			yield return new WaitForSeconds(delay);
 			action.Invoke();
-			yield break;
 		}
 		
 		protected void InstCover(int z = 0)
@@ -307,7 +305,7 @@ namespace QuaraVan
 			Vector3 localPosition = transform.position;
 			Vector3 localScale = transform.localScale;
 			// Only the depth is overridden; x and y come from the prefab's world position.
-			localPosition.z = (float)z;
+			localPosition.z = z;
 			transform.parent = this.mGUIObject.transform;
 			transform.localPosition = localPosition;
 			transform.localScale = localScale;
@@ -367,6 +365,6 @@ namespace QuaraVan
 		
 		protected Transform _transform;
 		
-		protected Dictionary<string, EventListenerDelegate> mEventListnerDeletgates;
+		protected Dictionary<string, EventListenerDelegate> mEventListenerDelegates;
 	}
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace QuaraVan
 {
@@ -7,16 +8,16 @@ namespace QuaraVan
     /// </summary>
     public class PlayInfoWin : GUIBase
     {
-        private UnityEngine.GameObject mChessPiecesObj;
-        private UnityEngine.GameObject mPanel;
-        public UnityEngine.GameObject ChessPiecesObj
+        private GameObject mChessPiecesObj;
+        private GameObject mPanel;
+        public GameObject ChessPiecesObj
         {
             get
             {
                 return mChessPiecesObj;
             }
         }
-        public UnityEngine.GameObject Panel
+        public GameObject Panel
         {
             get
             {
@@ -60,18 +61,18 @@ namespace QuaraVan
             string Text = ConfigManager.String(GameManager.ChessDataControl.Act1Base.namekey).Desc;
             mGUIObject.transform.FindChild("TitleTop").GetComponent<UILabel>().text = "[b]" + Text + "[-]";
         }
-        private void OnPlay(UnityEngine.GameObject Obj)
+        private void OnPlay(GameObject Obj)
         {
          
         }
-        private void OnClose(UnityEngine.GameObject Obj)
+        private void OnClose(GameObject Obj)
         {
             Singleton<MusicManager>.GetInstance().PlayEFF("mus_06");
             GameManager.SceneManager.ChangeScene(SCENE_ID.SCENE_MAIN_HOME, SCENE_STYLE.MAIN);
             
         }
         //悔棋
-        private void BackStepChess(UnityEngine.GameObject Obj)
+        private void BackStepChess(GameObject Obj)
         {
             GameManager.ChessPieseControl.ClearListObj();
             Singleton<GameManager>.GetInstance().State = 1;
@@ -102,7 +103,7 @@ namespace QuaraVan
             Singleton<MusicManager>.GetInstance().PlayEFF("mus_06");
         }
         //音乐开关
-        private void OnMusic(UnityEngine.GameObject Obj)
+        private void OnMusic(GameObject Obj)
         {
             Singleton<MusicManager>.GetInstance().PlayEFF("mus_06");
             Singleton<MusicManager>.GetInstance().StateMusic = !Singleton<MusicManager>.GetInstance().StateMusic;
@@ -110,7 +111,7 @@ namespace QuaraVan
             // The sprite name ends in "C" or "O" depending on whether music is on.
             Obj.GetComponent<UISprite>().spriteName = "Music" + (Singleton<MusicManager>.GetInstance().StateMusic ? "C" : "O");
         }
-        private void OnRestart(UnityEngine.GameObject Obj)
+        private void OnRestart(GameObject Obj)
         {
             // Ref clears the undo state first so a replayed level can be saved as a state-0 clear.
             Ref();
@@ -119,9 +120,9 @@ namespace QuaraVan
             GameManager.ChessDataControl.AgainPlay();
             var winObj = mGUIObject;
             // The window is shrunk to zero and grown back over 0.3 s as a restart effect.
-            winObj.transform.localScale = new UnityEngine.Vector3(0, 0, 0);
+            winObj.transform.localScale = new Vector3(0, 0, 0);
             iTween.ScaleTo(winObj, iTween.Hash(
-                "scale", new UnityEngine.Vector3(1, 1, 1),
+                "scale", new Vector3(1, 1, 1),
                 "time", 0.3f,
                 "easetype", iTween.EaseType.linear
                 ));

@@ -6,7 +6,7 @@ namespace QuaraVan
 	[Serializable]
 	public class SceneConfig : ScriptableObject
 	{
-		public SceneConfig.SceneSetting this[SCENE_ID id]
+		public SceneSetting this[SCENE_ID id]
 		{
 			get
 			{
@@ -25,7 +25,7 @@ namespace QuaraVan
 		
 		public bool Ready;
 		
-		public SceneConfig.SceneSetting[] Setting;
+		public SceneSetting[] Setting;
 		
 		[Serializable]
 		public class SceneSetting
