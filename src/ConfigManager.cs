@@ -28,8 +28,7 @@ public class ConfigManager
     public ChineseBase GetResString(string key)
     {
         // Looks the key up by TextID in the text table loaded by TableManager.
-        ChineseBase result = TableManager.GetInstance().GetChineseTable().Find(key);
-        return result;
+        return TableManager.GetInstance().GetChineseTable().Find(key);
     }
 
     public static ChineseBase String(string key)

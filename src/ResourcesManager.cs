@@ -22,8 +22,7 @@ public sealed class ResourcesManager
 
     public TextAsset LoadTextAsset(string path)
     {
-        TextAsset val = Resources.Load<TextAsset>(path);
-        return val;
+        return Resources.Load<TextAsset>(path);
     }
     /// <summary>
     /// Seconds to wait before the first retry check.

@@ -205,13 +205,11 @@ namespace QuaraVan
                         // The bounds check is made here because the diagonal square skips CanMove.
                         if (i == 1 && x + 1 < 8 && GameManager.ChessDataControl.mLastMapFirst[x + 1, y].type == TypePlay.Other)
                         {
-                            int x0 = x+1;
-                            SetPosPic(x0, y);
+                            SetPosPic(x + 1, y);
                         }
                         if (i == 1 && x - 1 >= 0 && GameManager.ChessDataControl.mLastMapFirst[x - 1, y].type == TypePlay.Other)
                         {
-                            int x1=x-1;
-                            SetPosPic(x1, y);
+                            SetPosPic(x - 1, y);
                         }
                         if (GameManager.ChessDataControl.mLastMapFirst[x, y].type != TypePlay.None)
                         {

@@ -51,12 +51,12 @@ namespace QuaraVan
             if (GameManager.GetInstance().IsWin)
             {
                 GameManager.GetInstance().IsWin = false;
-                FindChild("PlayMapObj/PlayMap/Texture").gameObject.GetComponent<UITexture>().mainTexture = Resources.Load("Common/win") as Texture; ;
+                FindChild("PlayMapObj/PlayMap/Texture").gameObject.GetComponent<UITexture>().mainTexture = Resources.Load("Common/win") as Texture;
                 MusicManager.GetInstance().PlayEFF("mus_08");
             }
             else
             {
-                FindChild("PlayMapObj/PlayMap/Texture").gameObject.GetComponent<UITexture>().mainTexture = Resources.Load("Common/lost") as Texture; ;
+                FindChild("PlayMapObj/PlayMap/Texture").gameObject.GetComponent<UITexture>().mainTexture = Resources.Load("Common/lost") as Texture;
                 MusicManager.GetInstance().PlayEFF("mus_09");
             }
             // Buttons ignore clicks for two seconds after the window opens.

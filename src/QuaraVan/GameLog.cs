@@ -62,8 +62,7 @@ namespace QuaraVan
         public static List<int> GetMissionList()
         {
             List<int> templist = new List<int>();
-            string MissionData = string.Empty;
-            MissionData = GetMission();
+            string MissionData = GetMission();
             string[] Splist = MissionData.Split('|');
             for (int i = 0; i < Splist.Length; i++)
             {

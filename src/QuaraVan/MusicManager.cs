@@ -131,8 +131,8 @@ namespace QuaraVan
                 }
                 // Volume is forced to 1 or 0 here, so any m_fVloume value is replaced until
                 // AudioModel runs again.
-                m_cAudioSource.volume = value == true ? 1 : 0;
-                m_cAudioSourceEffict.volume = value == true ? 1 : 0;
+                m_cAudioSource.volume = value ? 1 : 0;
+                m_cAudioSourceEffict.volume = value ? 1 : 0;
             }
         }
 
@@ -207,8 +207,7 @@ namespace QuaraVan
         /// <param name="Type">Type.</param>
         IEnumerator SetAudio(string StrPath, AudioSource source, eAudioType Type)
         {
-            AudioClip clip = null;
-            clip = Util.LoadResource(StrPath) as AudioClip;//加载本地资源
+            AudioClip clip = Util.LoadResource(StrPath) as AudioClip;//加载本地资源
 
             if (clip == null)
             {
@@ -231,7 +230,7 @@ namespace QuaraVan
             }
             else
             {//播放音效
-                source.clip = clip; ;
+                source.clip = clip;
                 source.PlayOneShot(clip);
             }
         }
@@ -245,7 +244,7 @@ namespace QuaraVan
         {
             _AudioSource.volume = m_fVloume;//音量大小
             // Only background music loops; any other type plays once.
-            _AudioSource.loop = type == eAudioType.AudioSourceBGM ? true : false;//是否循环
+            _AudioSource.loop = type == eAudioType.AudioSourceBGM;//是否循环
             // Even a clip set explicitly is stopped when background music is off.
             if (EnableBGM)
             {

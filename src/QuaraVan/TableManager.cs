@@ -56,8 +56,7 @@ namespace QuaraVan
          */
         public static string Bytes2String(byte[] bytes)
         {
-            string strOfTbl = System.Text.Encoding.UTF8.GetString(bytes);
-            return strOfTbl;
+            return System.Text.Encoding.UTF8.GetString(bytes);
         }
 
         /**
