@@ -52,7 +52,7 @@ public class GameRoot : MonoBehaviour
         }
 
         GameObject asset = Resources.Load(GUI_ROOT_NAME) as GameObject;
-        m_GuiRoot = GameObject.Instantiate(asset) as GameObject;
+        m_GuiRoot = GameObject.Instantiate(asset);
         
 		m_GuiRoot.name = GUI_ROOT_NAME;
         m_UICamera = m_GuiRoot.GetComponentInChildren<Camera>();

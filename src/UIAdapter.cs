@@ -200,7 +200,7 @@ public class UIAdapter : MonoBehaviour
 					{
 						// Turns the initial offset from UIRoot units into screen pixels, then
 						// shrinks it with the scale. This needs an object named UIRoot.
-						theAnchor.pixelOffset = mInitialOffset * (float)mScreeHeight / GameObject.Find("UIRoot").GetComponent<UIRoot>().activeHeight * ratio;
+						theAnchor.pixelOffset = mInitialOffset * mScreeHeight / GameObject.Find("UIRoot").GetComponent<UIRoot>().activeHeight * ratio;
 					}
 					break;
 				}
@@ -218,7 +218,7 @@ public class UIAdapter : MonoBehaviour
 			
 				// AdaptValue is in UIRoot units and is converted to pixels. For example, (0,100)
 				// on a 1920-high screen with activeHeight 1280 and no Scale adapter gives (0,150).
-				anchor.pixelOffset = (ScaleAdapter == null ? AdaptValue : AdaptValue * ratio) * (float)mScreeHeight
+				anchor.pixelOffset = (ScaleAdapter == null ? AdaptValue : AdaptValue * ratio) * mScreeHeight
 					/ GameObject.Find("UIRoot").GetComponent<UIRoot>().activeHeight;
 			break;
 
@@ -237,8 +237,8 @@ public class UIAdapter : MonoBehaviour
 					// Places the pairs symmetrically around x = 0 at the first element's y and z.
 					// Four elements land at -1.5, -0.5, +0.5 and +1.5 steps; of three, the outer two
 					// land at -1 and +1 steps and the middle one stays where it is.
-					Elements[i].localPosition = zeroPos - (float)((cntHalf - i - 1) * 2 + (isOdd ? 2 : 1)) * offset / 2f * ratio;
-					Elements[Elements.Count - i - 1].localPosition = zeroPos + (float)((cntHalf - i - 1) * 2 + (isOdd ? 2 : 1)) * offset / 2f * ratio;
+					Elements[i].localPosition = zeroPos - ((cntHalf - i - 1) * 2 + (isOdd ? 2 : 1)) * offset / 2f * ratio;
+					Elements[Elements.Count - i - 1].localPosition = zeroPos + ((cntHalf - i - 1) * 2 + (isOdd ? 2 : 1)) * offset / 2f * ratio;
 				}
 				break;
 

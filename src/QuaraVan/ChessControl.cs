@@ -217,7 +217,7 @@ namespace QuaraVan
 
             // The copy is made before RefShow, so it still shows the piece while the source square
             // redraws as empty.
-            GameObject MoveObj = (GameObject)GameObject.Instantiate(Pointer);
+            GameObject MoveObj = GameObject.Instantiate(Pointer);
             Pointer.GetComponent<ChessPieseSlot>().RefShow();
             MoveObj.transform.parent = Pointer.transform.parent;
             MoveObj.transform.localPosition = Pointer.transform.localPosition;
@@ -256,7 +256,7 @@ namespace QuaraVan
         }
 		public void ShowTitle(string Str)
 		{
-			GameObject oby= GameObject.Instantiate(Resources.Load<GameObject> ("Windows/Prefab/ShowTitlePanel"))as GameObject;
+			GameObject oby= GameObject.Instantiate(Resources.Load<GameObject> ("Windows/Prefab/ShowTitlePanel"));
 			oby.transform.SetParent(Singleton<GUIManager>.GetInstance().GetRoot().transform);
 			oby.transform.localScale = Vector3.one;
 			oby.transform.FindChild("ShowTitle").GetComponent<UILabel>().text = Str;
@@ -268,7 +268,7 @@ namespace QuaraVan
        /// </summary>
         public void ShowCover()
         {
-            GameObject obj = GameObject.Instantiate(Resources.Load<GameObject>("Windows/Prefab/ConverPanel"))as GameObject;
+            GameObject obj = GameObject.Instantiate(Resources.Load<GameObject>("Windows/Prefab/ConverPanel"));
 			obj.transform.SetParent(GameManager.GUIManager.GetGUI(GUI_ID.GUI_ID_PLAYINFOWIN).GameObject.transform);
 			obj.transform.localScale = Vector3.one;
 			// The capture cover lasts exactly as long as the move animation.

@@ -106,11 +106,11 @@ namespace QuaraVan
             GameObject picObj=null;
             if(GameManager.ChessDataControl.mLastMapFirst[x,y].type ==TypePlay.Other)
             {
-                picObj = GameObject.Instantiate(GameManager.GUIManager.GetGUI(GUI_ID.GUI_ID_PLAYINFOWIN).GameObject.transform.FindChild("TitleBoard").gameObject) as GameObject;
+                picObj = GameObject.Instantiate(GameManager.GUIManager.GetGUI(GUI_ID.GUI_ID_PLAYINFOWIN).GameObject.transform.FindChild("TitleBoard").gameObject);
             }
             else
             {
-                picObj=GameObject.Instantiate(GameManager.GUIManager.GetGUI(GUI_ID.GUI_ID_PLAYINFOWIN).GameObject.transform.FindChild("PathBoard").gameObject)as GameObject;
+                picObj=GameObject.Instantiate(GameManager.GUIManager.GetGUI(GUI_ID.GUI_ID_PLAYINFOWIN).GameObject.transform.FindChild("PathBoard").gameObject);
             }
 			ListObjPos.Add (picObj);
             picObj.transform.parent = PosParantObj;

@@ -19,7 +19,7 @@ namespace QuaraVan
 		
 		public static void InitScreenSize()
 		{
-			Global.ScreenSize = new Vector2((float)Screen.width, (float)Screen.height);
+			Global.ScreenSize = new Vector2(Screen.width, Screen.height);
 		}
 	}
 }

@@ -91,7 +91,7 @@ namespace QuaraVan
         //初始化
         public void InitItem(Act1Base Act1Base, int Index)
         {
-            GameObject Item = GameObject.Instantiate(SlotObj) as GameObject;
+            GameObject Item = GameObject.Instantiate(SlotObj);
             Item.gameObject.SetActive(true);
             Item.name = Act1Base.ID.ToString();
             Item.transform.SetParent(ParantObj.transform);
