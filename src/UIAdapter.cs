@@ -158,9 +158,9 @@ public class UIAdapter : MonoBehaviour
 				
 				// 将区域变为父容器的大小
 				UIAdapter parent = NGUITools.FindInParents<UIAdapter>(gameObject);
-				// Method 1 is Scale. The width is divided by that parent's localScale so the
+				// Under a Scale parent, the width is divided by that parent's localScale so the
 				// on-screen size stays the same.
-				if (parent != null && parent.Method == 1)
+				if (parent != null && parent.Method == (int)UIAdaptMethod.Scale)
 					widget.width = (int)(widget.width / parent.transform.localScale.x);
 			break;
 
