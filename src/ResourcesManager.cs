@@ -38,8 +38,8 @@ public sealed class ResourcesManager
         WWW www = new WWW(url);
         float time_start = Time.time;
         // Each download keeps its own retry state.
-        int _retry_times = 0;
-        float _download_progress = 0f;
+        int retry_times = 0;
+        float download_progress = 0f;
         // wait until www is ready
         while (!www.isDone)
         {
@@ -48,32 +48,32 @@ public sealed class ResourcesManager
             if (Time.time - time_start > RETRY_LAG)
             {
                 // retry first time directly
-                if (_retry_times == 0)
+                if (retry_times == 0)
                 {
-                    _download_progress = www.progress;
-                    Debug.LogError("[DOWNLOAD]first retry: " + url + ", progress: " + _download_progress);
+                    download_progress = www.progress;
+                    Debug.LogError("[DOWNLOAD]first retry: " + url + ", progress: " + download_progress);
                     time_start = Time.time;
-                    _retry_times++;
+                    retry_times++;
                     continue;
                 }
-                else if (_download_progress == www.progress) // failed
+                else if (download_progress == www.progress) // failed
                 {
                     // if retry failed twice, error.
-                    if (_retry_times > 1)
+                    if (retry_times > 1)
                     {
-                        Debug.LogError("[DOWNLOAD]download failed: " + url + ", progress: " + _download_progress);
+                        Debug.LogError("[DOWNLOAD]download failed: " + url + ", progress: " + download_progress);
                         www.Dispose();
                         yield break;
                     }
                     www.InitWWW(url, null, null);
                     time_start = Time.time;
-                    _retry_times++;
+                    retry_times++;
                     continue;
                 }
                 else
                 {
                     // Progress moved, so the retry count resets.
-                    _retry_times = 0;
+                    retry_times = 0;
                 }
             }
             yield return null;

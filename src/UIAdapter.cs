@@ -83,10 +83,10 @@ public class UIAdapter : MonoBehaviour
 		}
 		
 		// 如果挂有UIAnchor,记录其初始偏移
-		UIAnchor temp = GetComponent<UIAnchor>();
-		if(temp != null)
+		UIAnchor anchor = GetComponent<UIAnchor>();
+		if(anchor != null)
 		{
-			mInitialOffset = temp.pixelOffset;
+			mInitialOffset = anchor.pixelOffset;
 		}
 
 		// 编辑状态下自动挂载到root上

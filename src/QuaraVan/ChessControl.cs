@@ -256,12 +256,12 @@ namespace QuaraVan
         }
 		public void ShowTitle(string Str)
 		{
-			GameObject oby= GameObject.Instantiate(Resources.Load<GameObject> ("Windows/Prefab/ShowTitlePanel"));
-			oby.transform.SetParent(Singleton<GUIManager>.GetInstance().GetRoot().transform);
-			oby.transform.localScale = Vector3.one;
-			oby.transform.FindChild("ShowTitle").GetComponent<UILabel>().text = Str;
+			GameObject obj= GameObject.Instantiate(Resources.Load<GameObject> ("Windows/Prefab/ShowTitlePanel"));
+			obj.transform.SetParent(Singleton<GUIManager>.GetInstance().GetRoot().transform);
+			obj.transform.localScale = Vector3.one;
+			obj.transform.FindChild("ShowTitle").GetComponent<UILabel>().text = Str;
 			// The title panel removes itself after 2 seconds.
-			Object.Destroy(oby, 2);
+			Object.Destroy(obj, 2);
 		}
        /// <summary>
        /// 捕获棋子效果

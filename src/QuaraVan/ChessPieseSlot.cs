@@ -57,10 +57,10 @@ namespace QuaraVan
                         Singleton<MusicManager>.GetInstance().PlayEFF("mus_03");
                         // The picked piece's icon bobs 10 units up and down until a target is
                         // clicked.
-                        temp = NGUITools.AddMissingComponent<TweenPosition>(gameObject.transform.GetChild(0).gameObject);
-                        temp.style = UITweener.Style.PingPong;
-                        temp.to = new Vector3(0,10,0);
-                        temp.Play();
+                        IconTween = NGUITools.AddMissingComponent<TweenPosition>(gameObject.transform.GetChild(0).gameObject);
+                        IconTween.style = UITweener.Style.PingPong;
+                        IconTween.to = new Vector3(0,10,0);
+                        IconTween.Play();
                     }
                     //棋子选择对方的棋子
                 else
@@ -76,8 +76,8 @@ namespace QuaraVan
                 // clicking it.
                 if (GameManager.ChessControl.Selected == null && gameObject != GameManager.ChessControl.Pointer)
                 {
-                    temp = GameManager.ChessControl.Pointer.transform.GetChild(0).GetComponent<TweenPosition>();
-                    if (temp != null)
+                    IconTween = GameManager.ChessControl.Pointer.transform.GetChild(0).GetComponent<TweenPosition>();
+                    if (IconTween != null)
                     {
                         // The tween is removed and the icon is reset to zero so it doesn't stay
                         // stuck mid-bob.
@@ -139,7 +139,7 @@ namespace QuaraVan
                     // Row 7 is the far row for the player's pawn; reaching it wins the level.
                     if (JewelPosition.Point_y >= 7)
                     {
-                        int IFive = -1;
+                        int SavedState = -1;
                         List<int> ListMissionID = GameLog.GetMissionList();
                         for (int i = 0; i < ListMissionID.Count; i++)
                         {
@@ -150,11 +150,11 @@ namespace QuaraVan
                             {
                                 // Once a 0 digit has been stored it is kept, so a state-0 clear is
                                 // never overwritten.
-                                if (IFive != 0)
-                                    IFive = ListMissionID[i] % 10;
+                                if (SavedState != 0)
+                                    SavedState = ListMissionID[i] % 10;
                                 // A clear in state 0, with no undo used, rewrites the entry to the
                                 // ID followed by 0.
-                                if (IFive != -1 && Singleton<GameManager>.GetInstance().State == 0)
+                                if (SavedState != -1 && Singleton<GameManager>.GetInstance().State == 0)
                                 {
                                     ListMissionID[i] = GameManager.ChessDataControl.Act1Base.ID * 10;
                                     GameLog.SetMission(ListMissionID);
@@ -164,7 +164,7 @@ namespace QuaraVan
                         }
                         // No saved entry for this level yet, so a new one is appended as ID
                         // followed by the state digit.
-                        if (IFive == -1)
+                        if (SavedState == -1)
                         {
                             GameLog.SetMission(GameManager.ChessDataControl.Act1Base.ID.ToString() + Singleton<GameManager>.GetInstance().State.ToString());
                         }
@@ -219,7 +219,7 @@ namespace QuaraVan
             Slot.transform.localScale = Vector3.one*55;
 
         }
-        TweenPosition temp;
+        TweenPosition IconTween;
         /// <summary>
         /// Opponent reply: if this piece can reach any of the player's pieces by its move rules, it
         /// takes the first one in ListMyChess order and returns true.

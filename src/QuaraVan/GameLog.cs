@@ -35,9 +35,9 @@ namespace QuaraVan
         public static void SetMission(List<int> StrList)
         {
             string tempStr = string.Empty;
-            foreach (int Teimen in StrList)
+            foreach (int Mission in StrList)
             {
-                tempStr += Teimen + "|";
+                tempStr += Mission + "|";
             }
 
             PlayerPrefs.SetString("Mission", tempStr);

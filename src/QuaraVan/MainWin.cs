@@ -12,7 +12,7 @@ namespace QuaraVan
         public GameObject ParantLight;
         public GameObject light;
 
-        List<int> temp;
+        List<int> ListMissionID;
         int index = 0;
         int canbattle = 0;
         public MainWin(GUIManager gMrg) : base(gMrg)
@@ -66,7 +66,7 @@ namespace QuaraVan
         public void ShowItem()
         {
             int tempIndex = 0;
-            temp = GameLog.GetMissionList();
+            ListMissionID = GameLog.GetMissionList();
             foreach (Act1Base act in TableManager.GetInstance().GetAct1Table().MapTable.Values)
             {
                 InitItem(act, tempIndex);
@@ -76,13 +76,12 @@ namespace QuaraVan
 
         public int IndexItem()
         {
-            for (int i = 0; i < temp.Count; i++)
+            for (int i = 0; i < ListMissionID.Count; i++)
             {
                 // Keeps the largest cleared level ID, which only grows across calls.
-                if (temp[i] / 10 > index)
+                if (ListMissionID[i] / 10 > index)
                 {
-                    if (temp[i]/ 10 > index)
-                    index = temp[i]/ 10;
+                    index = ListMissionID[i]/ 10;
                 }
             }
            return index;
@@ -106,12 +105,12 @@ namespace QuaraVan
                 Item.transform.FindChild("Title").gameObject.GetComponent<UILabel>().text = "[b][FF4545]" + ConfigManager.String(Act1Base.namekey).Num + ConfigManager.String(Act1Base.namekey).Desc + "[-][-]";
             }
             bool ac = false;
-            for (int i = 0; i < temp.Count; i++)
+            for (int i = 0; i < ListMissionID.Count; i++)
             {
-                if (temp[i] / 10 == Act1Base.ID && temp[i] > 9999)
+                if (ListMissionID[i] / 10 == Act1Base.ID && ListMissionID[i] > 9999)
                 {
                     Item.transform.FindChild("Title").gameObject.GetComponent<UILabel>().text = "[b][ffffff]" + ConfigManager.String(Act1Base.namekey).Num + ConfigManager.String(Act1Base.namekey).Desc + "[-][-]";
-                    Item.transform.FindChild("State").gameObject.GetComponent<UITexture>().mainTexture = Resources.Load("Textures/ChessPic/" + (temp[i] % 10 == 0 ? "jinpai" : "Silver")) as Texture;
+                    Item.transform.FindChild("State").gameObject.GetComponent<UITexture>().mainTexture = Resources.Load("Textures/ChessPic/" + (ListMissionID[i] % 10 == 0 ? "jinpai" : "Silver")) as Texture;
                     ac = true;
                 }
             }

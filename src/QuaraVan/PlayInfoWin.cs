@@ -90,10 +90,10 @@ namespace QuaraVan
 
                         GameManager.ChessDataControl.mLastMapFirst[i, j].type = ListF[ListF.Count-2][i, j].type;
                         GameManager.ChessDataControl.mLastMapFirst[i, j].power = ListF[ListF.Count-2][i, j].power;
-                        ChessPieseSlot Date = Singleton<PlayInfoData>.GetInstance().mLastMapThird[i, j].GetComponent<ChessPieseSlot>();
-                        Date.JewelPower = GameManager.ChessDataControl.mLastMapFirst[i, j].power;
-                        Date.Type = GameManager.ChessDataControl.mLastMapFirst[i, j].type;
-                        Date.RefShow();
+                        ChessPieseSlot Slot = Singleton<PlayInfoData>.GetInstance().mLastMapThird[i, j].GetComponent<ChessPieseSlot>();
+                        Slot.JewelPower = GameManager.ChessDataControl.mLastMapFirst[i, j].power;
+                        Slot.Type = GameManager.ChessDataControl.mLastMapFirst[i, j].type;
+                        Slot.RefShow();
                     }
                 }
                 // Only the newest entry is dropped, so pressing again steps back one more move.

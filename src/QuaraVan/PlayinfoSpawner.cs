@@ -13,18 +13,18 @@ namespace QuaraVan
             {
                 for (int j = 0; j < 8; j++)
                 {
-                    GameObject GreadDate = GameObject.Instantiate(Resources.Load<GameObject>("Windows/Prefab/pt_ChessSlot"));
-                    GreadDate.transform.SetParent(Obj);
-                    GreadDate.transform.localScale = Vector3.one;
-                    ChessPieseSlot Date = GreadDate.GetComponent<ChessPieseSlot>();
+                    GameObject SlotObj = GameObject.Instantiate(Resources.Load<GameObject>("Windows/Prefab/pt_ChessSlot"));
+                    SlotObj.transform.SetParent(Obj);
+                    SlotObj.transform.localScale = Vector3.one;
+                    ChessPieseSlot Slot = SlotObj.GetComponent<ChessPieseSlot>();
                     // Power is set before Type because Type's setter writes both into
                     // mLastMapFirst.
-                    Date.JewelPower = GameManager.ChessDataControl.mLastMapFirst[i, j].power;
-                    Date.JewelPosition.Point_x = i;
-                    Date.JewelPosition.Point_y = j;
-                    Date.Type = GameManager.ChessDataControl.mLastMapFirst[i, j].type;
-                    Date.RefShow();
-                    Singleton<PlayInfoData>.GetInstance().mLastMapThird[i, j] = GreadDate;
+                    Slot.JewelPower = GameManager.ChessDataControl.mLastMapFirst[i, j].power;
+                    Slot.JewelPosition.Point_x = i;
+                    Slot.JewelPosition.Point_y = j;
+                    Slot.Type = GameManager.ChessDataControl.mLastMapFirst[i, j].type;
+                    Slot.RefShow();
+                    Singleton<PlayInfoData>.GetInstance().mLastMapThird[i, j] = SlotObj;
                 }
             }
         }
@@ -40,12 +40,12 @@ namespace QuaraVan
             {
                 for (int j = 0; j < 8; j++)
                 {
-                    ChessPieseSlot Date = Singleton<PlayInfoData>.GetInstance().mLastMapThird[i, j].GetComponent<ChessPieseSlot>();
-                    Date.JewelPower = GameManager.ChessDataControl.mLastMapFirst[i, j].power;
-                    Date.JewelPosition.Point_x = i;
-                    Date.JewelPosition.Point_y = j;
-                    Date.Type = GameManager.ChessDataControl.mLastMapFirst[i, j].type;
-                    Date.RefShow();
+                    ChessPieseSlot Slot = Singleton<PlayInfoData>.GetInstance().mLastMapThird[i, j].GetComponent<ChessPieseSlot>();
+                    Slot.JewelPower = GameManager.ChessDataControl.mLastMapFirst[i, j].power;
+                    Slot.JewelPosition.Point_x = i;
+                    Slot.JewelPosition.Point_y = j;
+                    Slot.Type = GameManager.ChessDataControl.mLastMapFirst[i, j].type;
+                    Slot.RefShow();
                 }
             }
 
