@@ -2,14 +2,14 @@ using UnityEngine;
 using System.Collections.Generic;
 namespace QuaraVan
 {
+    /// <summary>
+    /// Draws the move-hint markers. Each ray stops at the board edge or an own piece, and stops
+    /// after landing on an enemy piece.
+    /// </summary>
     public class ChessPieseControl
     {
         Transform PosParantObj;
 		public List<GameObject> ListObjPos=new List<GameObject>();
-        /// <summary>
-        /// Draws the move-hint markers. Each ray stops at the board edge or an own piece, and stops
-        /// after landing on an enemy piece.
-        /// </summary>
         string TexturePath = "Textures/";
         
         /// <summary>
