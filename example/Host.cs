@@ -162,7 +162,8 @@ public static class Host
             yield return t.GetChild(i);
     }
 
-    static int[] CellIndex(Transform t)
+    // The square (x, y) that a cell or a mark stands on.
+    public static int[] CellIndex(Transform t)
     {
         float wide = GameManager.ChessControl.Wide;
         return new[] { (int)Math.Round(t.localPosition.x / wide - 0.5f) + 4, (int)Math.Round(t.localPosition.y / wide - 0.5f) + 4 };

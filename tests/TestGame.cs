@@ -77,10 +77,9 @@ static class TestGame
     public static string[] Marks()
     {
         Transform marks = Find("PlayInfoWin(Clone)/ParantObjPos").transform;
-        float wide = GameManager.ChessControl.Wide;
         string[] squares = new string[marks.GetChildCount()];
         for (int i = 0; i < squares.Length; i++)
-            squares[i] = (marks.GetChild(i).localPosition.x / wide + 3.5f) + "," + (marks.GetChild(i).localPosition.y / wide + 3.5f);
+            squares[i] = string.Join(",", Host.CellIndex(marks.GetChild(i)));
         Array.Sort(squares);
         return squares;
     }
